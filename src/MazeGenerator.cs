@@ -103,8 +103,9 @@ public class MazeGenerator : MonoBehaviour
         int safe = 0;
 
         // Each call merges at most two paths, and joining size*size cells needs size*size-1
-        // merges. The counter caps the number of calls at size*size.
-        while(!IsMazeComplete(grid) && safe++ < size * size)
+        // merges. A call that removes no wall drops ten cells for good, so at most size*size/10
+        // calls fail, and the cap of 2*size*size calls always suffices.
+        while(!IsMazeComplete(grid) && safe++ < 2 * size * size)
         {
             RemoveRandomWall(grid, changeableCells); 
         }
